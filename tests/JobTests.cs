@@ -170,31 +170,23 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void BiggerTankHalvesTheScaleAndHidesThePoolButton () {
+	public void BiggerTankHalvesTheScaleAndHidesThePoolButtonOnceConfirmed () {
 		SavedPet (400);
 		Start ();
-		Type ("ok");
+		Type ("ok", "pool");
+		Frames (0.1f);
+		Assert.StartsWith ("你想要扩大水箱的容量吗？", TopDialog);
+		Type ("cancel");
+		Frames (0.6f);
+		Assert.Equal (AppManager.STATE.NORMAL, State);
 		Assert.NotNull (GameObject.Find ("pool"));
 		Type ("pool");
 		Frames (0.1f);
-		Assert.StartsWith ("你想要扩大水箱的容量吗？", TopDialog);
 		Type ("ok");
 		Frames (3.5f);
 		Assert.Equal ((0.2 + 400 * 0.014) / 2, Pet.localScale.y, 2);
 		Assert.Null (GameObject.Find ("pool"));
 		Assert.Equal (AppManager.STATE.NORMAL, State);
-	}
-
-	[Fact]
-	public void PoolDialogCancelledGoesBackToNormal () {
-		SavedPet (400);
-		Start ();
-		Type ("ok", "pool");
-		Frames (0.1f);
-		Type ("cancel");
-		Frames (0.6f);
-		Assert.Equal (AppManager.STATE.NORMAL, State);
-		Assert.NotNull (GameObject.Find ("pool"));
 	}
 
 	[Fact]
