@@ -253,7 +253,11 @@ public class AppManager : MonoBehaviour {
 			_registerLocalNotifications();
 		} else {
 			//ポーズ解除
-			state = STATE.RESUME;
+			if (state == STATE.NORMAL) {
+				state = STATE.RESUME;
+			} else {
+				Notification.ResetAllLocalNotifications();
+			}
 		}
 	}
 

@@ -176,6 +176,9 @@ public class JobTests {
 		Type ("ok", "pool");
 		Frames (0.1f);
 		Assert.StartsWith ("你想要扩大水箱的容量吗？", TopDialog);
+		Type ("pause", "resume");
+		Frames (0.1f);
+		Assert.Equal (AppManager.STATE.WAITING, State);
 		Type ("cancel");
 		Frames (0.6f);
 		Assert.Equal (AppManager.STATE.NORMAL, State);
@@ -256,6 +259,9 @@ public class JobTests {
 		Assert.Null (GameObject.Find ("Canvas"));
 		Assert.Null (GameObject.Find ("Player"));
 		Assert.StartsWith ("你的　Kurako死掉了", TopDialog);
+		Type ("pause", "resume");
+		Frames (0.1f);
+		Assert.Single (DialogManager.Instance.open);
 		Type ("ok");
 		Frames (0.2f);
 		Assert.StartsWith ("养成你的", TopDialog);
