@@ -169,13 +169,13 @@ public class AppManager : MonoBehaviour {
 	/// </summary>
 	public void ShowNewDialog () {
 		DialogManager.Instance.SetLabel (Define.NORMAL_DIALOG_SELECT_TEXT_1, Define.NORMAL_DIALOG_SELECT_TEXT_2, Define.NORMAL_DIALOG_SELECT_TEXT_3);
-		DialogManager.Instance.ShowSubmitDialog (isLangJa ? "あなたの" + Define.DEFAULA_PLAYE_NAME + "を育てましょう" : "养成你的　" + Define.DEFAULA_PLAYE_NAME + "！",
-			 isLangJa ? "育て方はとっても簡単です。\n四日に一度は餌をやり、一週間に一度は水を交換しましょう。\n" + Define.DEFAULA_PLAYE_NAME + "は毎日少しずつ大きくなります。" : 
-				Define.DEFAULA_PLAYE_NAME + " 的养成方法非常简单。\n 每四天需要给你的　" + Define.DEFAULA_PLAYE_NAME + " 喂一次食，每周要换一次水。　", delegate(bool result) {
+		DialogManager.Instance.ShowSubmitDialog (isLangJa ? "あなたの" + Define.DEFAULT_PLAYER_NAME + "を育てましょう" : "养成你的　" + Define.DEFAULT_PLAYER_NAME + "！",
+			 isLangJa ? "育て方はとっても簡単です。\n四日に一度は餌をやり、一週間に一度は水を交換しましょう。\n" + Define.DEFAULT_PLAYER_NAME + "は毎日少しずつ大きくなります。" : 
+				Define.DEFAULT_PLAYER_NAME + " 的养成方法非常简单。\n 每四天需要给你的　" + Define.DEFAULT_PLAYER_NAME + " 喂一次食，每周要换一次水。　", delegate(bool result) {
 				DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1, Define.NORMAL_DIALOG_SELECT_TEXT_2, Define.NORMAL_DIALOG_SELECT_TEXT_3);
-				DialogManager.Instance.ShowSubmitDialog (isLangJa ? "さっそく餌をあげてみましょう" : "首先，喂食　" + Define.DEFAULA_PLAYE_NAME + "。", 
-					isLangJa ? Define.DEFAULA_PLAYE_NAME + "は少しおなかが減っているようです。\n満腹になるまで餌をあげましょう。" : 
-						Define.DEFAULA_PLAYE_NAME + "看起来没那么饿了。\n继续投食喂饱它吧。　", delegate(bool nextresult) {});
+				DialogManager.Instance.ShowSubmitDialog (isLangJa ? "さっそく餌をあげてみましょう" : "首先，喂食　" + Define.DEFAULT_PLAYER_NAME + "。", 
+					isLangJa ? Define.DEFAULT_PLAYER_NAME + "は少しおなかが減っているようです。\n満腹になるまで餌をあげましょう。" : 
+						Define.DEFAULT_PLAYER_NAME + "看起来没那么饿了。\n继续投食喂饱它吧。　", delegate(bool nextresult) {});
 			}
 		);
 		waterManager.SetWaterCleen ();
@@ -237,7 +237,7 @@ public class AppManager : MonoBehaviour {
 	void _showDieDialog () {
 		string playerName = playerClass.GetPlayerName ();
 		DialogManager.Instance.SetLabel (Define.NORMAL_DIALOG_SELECT_TEXT_1, Define.NORMAL_DIALOG_SELECT_TEXT_2, Define.NORMAL_DIALOG_SELECT_TEXT_3);
-		DialogManager.Instance.ShowSubmitDialog (isLangJa ? playerName + "は死んでしまいました……。\n新しい" + Define.DEFAULA_PLAYE_NAME + "を育てましょう。" : 
+		DialogManager.Instance.ShowSubmitDialog (isLangJa ? playerName + "は死んでしまいました……。\n新しい" + Define.DEFAULT_PLAYER_NAME + "を育てましょう。" : 
 			"你的　" + playerName + "死掉了。\n我们再养一只新的吧。　", delegate(bool result) {
 			state = STATE.RESET;
 		});
@@ -285,8 +285,8 @@ public class AppManager : MonoBehaviour {
 	void _showPoolLvUpDialog () {
 		DialogManager.Instance.SetLabel (Define.NORMAL_DIALOG_SELECT_TEXT_1, Define.NORMAL_DIALOG_SELECT_TEXT_2, Define.NORMAL_DIALOG_SELECT_TEXT_3);
 		DialogManager.Instance.ShowSelectDialog (isLangJa ? "水槽を大きくしますか？" : "你想要扩大水箱的容量吗？　", 
-			isLangJa ? "（水槽を大きくすると、" + Define.DEFAULA_PLAYE_NAME + "が今までより小さく見えます）" : 
-				"(*" + Define.DEFAULA_PLAYE_NAME + " 看起来会比现在小一些。)　", 
+			isLangJa ? "（水槽を大きくすると、" + Define.DEFAULT_PLAYER_NAME + "が今までより小さく見えます）" : 
+				"(*" + Define.DEFAULT_PLAYER_NAME + " 看起来会比现在小一些。)　", 
 			delegate(bool result) {
 			if (result) {
 				growManager.incrementPoolLv ();

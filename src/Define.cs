@@ -16,7 +16,7 @@ public class Define : MonoBehaviour {
 	/// Used inside Japanese and Chinese sentences alike; the Chinese variant ends in a full-width
 	/// space, which the surrounding text relies on for spacing.
 	/// </summary>
-	public static string DEFAULA_PLAYE_NAME = Application.systemLanguage == SystemLanguage.Japanese ? "クラゲ" : "水母　";
+	public static string DEFAULT_PLAYER_NAME = Application.systemLanguage == SystemLanguage.Japanese ? "クラゲ" : "水母　";
 	public static string APP_TITLE = Application.systemLanguage == SystemLanguage.Japanese ? "クラゲ育成" : "水母养成游戏　";
 	/// <summary>
 	/// "[p1]" is a placeholder replaced with the pet's name when sharing; keep it in both

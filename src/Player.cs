@@ -41,7 +41,7 @@ public class Player : MonoBehaviour
         if (GetPlayerType() == 0)
         {
             SetPlayerType(1);
-            string name = Define.DEFAULA_PLAYE_NAME;
+            string name = Define.DEFAULT_PLAYER_NAME;
             SetPlayerName(name);
             SetPlayerGraphic();
 

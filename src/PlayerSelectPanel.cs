@@ -17,7 +17,7 @@ public class PlayerSelectPanel : MonoBehaviour
 
 
             // ダイアログ表示
-            DialogManager.Instance.ShowSelectDialog(isLangJa ? "その" + Define.DEFAULA_PLAYE_NAME + "でよろしいですか？" : "你确定要养这只水母吗？" + Define.DEFAULA_PLAYE_NAME + "?", (bool result) =>
+            DialogManager.Instance.ShowSelectDialog(isLangJa ? "その" + Define.DEFAULT_PLAYER_NAME + "でよろしいですか？" : "你确定要养这只水母吗？" + Define.DEFAULT_PLAYER_NAME + "?", (bool result) =>
             {
                 // Cancel leaves the panel open. Confirm stores the type, re-finds the mouth point,
                 // shows the new-pet dialog, then removes the panel.

@@ -78,10 +78,10 @@ public class JobTests {
 	public void FirstStartShowsANewPetAndTwoDialogsInTurn () {
 		Start ();
 		Assert.Single (DialogManager.Instance.open);
-		Assert.StartsWith ("养成你的　" + Define.DEFAULA_PLAYE_NAME, TopDialog);
+		Assert.StartsWith ("养成你的　" + Define.DEFAULT_PLAYER_NAME, TopDialog);
 		Type ("ok");
 		Assert.StartsWith ("首先，喂食", TopDialog);
-		Assert.Equal (Define.DEFAULA_PLAYE_NAME, Text ("player_name"));
+		Assert.Equal (Define.DEFAULT_PLAYER_NAME, Text ("player_name"));
 		Assert.Equal ("天1", Text ("day"));
 		Assert.StartsWith ("20.0000", Text ("size"));
 		Assert.Equal ("100%", Text ("water_quality"));
@@ -162,7 +162,7 @@ public class JobTests {
 		Type ("picture");
 		Frames (0.1f);
 		string shared = printed.ToString ();
-		Assert.Contains ("[share] 快看我的" + Define.DEFAULA_PLAYE_NAME, shared);
+		Assert.Contains ("[share] 快看我的" + Define.DEFAULT_PLAYER_NAME, shared);
 		Assert.Contains ("[iPhone] " + Define.IOS_STORE_URL + "\n[Android] " + Define.AN_STORE_URL, shared);
 		Assert.Contains ("[share image] " + Path.GetFullPath ("capture.png"), shared);
 		Assert.NotNull (GameObject.Find ("buttons"));
@@ -201,7 +201,7 @@ public class JobTests {
 		Assert.Equal ("Kurako", Text ("player_name"));
 		Type ("reset", "ok");
 		Frames (0.2f);
-		Assert.Equal (Define.DEFAULA_PLAYE_NAME, Text ("player_name"));
+		Assert.Equal (Define.DEFAULT_PLAYER_NAME, Text ("player_name"));
 		Assert.Equal ("天1", Text ("day"));
 		Assert.StartsWith ("养成你的", TopDialog);
 	}
@@ -212,7 +212,7 @@ public class JobTests {
 		Type ("name");
 		Frames (0.1f);
 		InputField field = UnityEngine.Object.FindObjectOfType<InputField> ();
-		Assert.Equal (Define.DEFAULA_PLAYE_NAME, field.text);
+		Assert.Equal (Define.DEFAULT_PLAYER_NAME, field.text);
 		Type ("type Kurako");
 		Assert.Equal ("Kurako", field.text);
 		Frames (0.1f);
@@ -233,7 +233,7 @@ public class JobTests {
 		Type ("type Kurako", "cancel");
 		Frames (0.1f);
 		Assert.Null (UnityEngine.Object.FindObjectOfType<NameInputPanel> ());
-		Assert.Equal (Define.DEFAULA_PLAYE_NAME, Text ("player_name"));
+		Assert.Equal (Define.DEFAULT_PLAYER_NAME, Text ("player_name"));
 	}
 
 	[Fact]
@@ -274,7 +274,7 @@ public class JobTests {
 		DaysAgo ("lastWaterChangeDate", 7.1);
 		Frames (10.5f);
 		Assert.Null (GameObject.Find ("Player"));
-		Assert.StartsWith ("你的　" + Define.DEFAULA_PLAYE_NAME + "死掉了", TopDialog);
+		Assert.StartsWith ("你的　" + Define.DEFAULT_PLAYER_NAME + "死掉了", TopDialog);
 	}
 
 	[Fact]
@@ -282,7 +282,7 @@ public class JobTests {
 		NewPet ();
 		Type ("pause");
 		string scheduled = printed.ToString ();
-		Assert.Contains ("[notification 0 in 69120 s] " + Define.DEFAULA_PLAYE_NAME + "需要喂食了。", scheduled);
+		Assert.Contains ("[notification 0 in 69120 s] " + Define.DEFAULT_PLAYER_NAME + "需要喂食了。", scheduled);
 		Assert.Contains ("[notification 1 in 207360 s] 快点喂食！", scheduled);
 		Assert.Contains ("[notification 2 in 3023", scheduled);
 		Assert.Contains ("[notification 3 in 5140", scheduled);
