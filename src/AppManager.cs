@@ -178,7 +178,7 @@ public class AppManager : MonoBehaviour {
 						Define.DEFAULT_PLAYER_NAME + "看起来没那么饿了。\n继续投食喂饱它吧。　", delegate(bool nextresult) {});
 			}
 		);
-		waterManager.SetWaterCleen ();
+		waterManager.SetWaterClean ();
 		state = STATE.NORMAL;
 	}
 
@@ -280,7 +280,7 @@ public class AppManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shows the pool layer up dialog.
+	/// Shows the pool level up dialog.
 	/// </summary>
 	void _showPoolLvUpDialog () {
 		DialogManager.Instance.SetLabel (Define.NORMAL_DIALOG_SELECT_TEXT_1, Define.NORMAL_DIALOG_SELECT_TEXT_2, Define.NORMAL_DIALOG_SELECT_TEXT_3);

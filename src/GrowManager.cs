@@ -177,7 +177,7 @@ public class GrowManager : MonoBehaviour
         return PlayerPrefs.GetInt(poolLvSaveStringKey, 0);
     }
 
-    private void _resrtPoolLv()
+    private void _resetPoolLv()
     {
         PlayerPrefs.SetInt(poolLvSaveStringKey, 0);
     }
@@ -216,6 +216,6 @@ public class GrowManager : MonoBehaviour
     {
         timeManager.reset();
 
-        _resrtPoolLv();
+        _resetPoolLv();
     }
 }

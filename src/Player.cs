@@ -22,7 +22,7 @@ public class Player : MonoBehaviour
     private float foodMoveSpeed = 1.5f;
     private bool isFoodEatEndWait;
 
-    private bool isAfteroodFirstRandomMove;
+    private bool isAfterFoodFirstRandomMove;
 
     private Rigidbody2D rigidbody2D;
     private SpriteRenderer spriteRenderer;
@@ -45,7 +45,7 @@ public class Player : MonoBehaviour
             SetPlayerName(name);
             SetPlayerGraphic();
 
-            GoFoward();
+            GoForward();
 
             FindObjectOfType<AppManager>().ShowNewDialog();
         }
@@ -55,13 +55,13 @@ public class Player : MonoBehaviour
 
             UpdatePlayerNameText();
             transform.eulerAngles += new Vector3(0, 0, Random.Range(-90.0f, 90.0f));
-            GoFoward();
+            GoForward();
         }
     }
 
     void Update()
     {
-        bool isDIspFoodPos = false;
+        bool isDispFoodPos = false;
 
         // Nothing moves while no pet is saved.
         if (GetPlayerType() == 0)
@@ -74,7 +74,7 @@ public class Player : MonoBehaviour
         {
             StartMoveToFood();
 
-            isDIspFoodPos = true;
+            isDispFoodPos = true;
         }
         else
         {
@@ -108,7 +108,7 @@ public class Player : MonoBehaviour
                 // frame, and the goal is within 90°. Otherwise the pet keeps turning in place.
                 if (moveTimer <= 0 && IsCanAddForwardForce() && Mathf.Abs(rot) < 90)
                 {
-                    GoFoward();
+                    GoForward();
                     isFoodEatEndWait = false;
                 }
             }
@@ -125,7 +125,7 @@ public class Player : MonoBehaviour
         goalPos = new Vector3(randomX, randomY, -0.1f);
     }
 
-    private void GoFoward()
+    private void GoForward()
     {
         isMoving = true;
 
@@ -158,14 +158,14 @@ public class Player : MonoBehaviour
     {
         // The turn is capped at 10 to 20 degrees per second, divided by the magnification when
         // that is above 1. For example, magnification 2 gives 5 to 10 degrees per second.
-        float upcValue = Random.Range(10.0f, 20.0f) * Time.deltaTime / Mathf.Max(1, GetAddForceMagnification());
-        if (rot > upcValue)
+        float maxRot = Random.Range(10.0f, 20.0f) * Time.deltaTime / Mathf.Max(1, GetAddForceMagnification());
+        if (rot > maxRot)
         {
-            rot = upcValue;
+            rot = maxRot;
         }
-        else if (rot < -upcValue)
+        else if (rot < -maxRot)
         {
-            rot = -upcValue;
+            rot = -maxRot;
         }
         transform.eulerAngles += new Vector3(0, 0, rot);
     }
@@ -173,17 +173,17 @@ public class Player : MonoBehaviour
     /**
      * 目標に向くように向きを調整(一瞬向いてくれる)
     */
-    private void LookAtGoalImmideiately(float rot)
+    private void LookAtGoalImmediately(float rot)
     {
         // This is the same cap as LookAtGoal but three times faster, used when heading for food.
-        float upcValue = Random.Range(30.0f, 60.0f) * Time.deltaTime / Mathf.Max(1, GetAddForceMagnification());
-        if (rot > upcValue)
+        float maxRot = Random.Range(30.0f, 60.0f) * Time.deltaTime / Mathf.Max(1, GetAddForceMagnification());
+        if (rot > maxRot)
         {
-            rot = upcValue;
+            rot = maxRot;
         }
-        else if (rot < -upcValue)
+        else if (rot < -maxRot)
         {
-            rot = -upcValue;
+            rot = -maxRot;
         }
         transform.eulerAngles += new Vector3(0, 0, rot);
     }
@@ -193,7 +193,7 @@ public class Player : MonoBehaviour
     {
         Debug.Log("EndMove");
         isMoving = false;
-        isAfteroodFirstRandomMove = false;
+        isAfterFoodFirstRandomMove = false;
         SetMoveTimer();
 
         // 目標をリセット
@@ -237,18 +237,18 @@ public class Player : MonoBehaviour
         // Callers guarantee food exists, so index 0 is valid. Distance is measured from the
         // mouse_pos object, not the body centre.
         List<GameObject> foodObjList = foodManager.GetFoodObjList();
-        float lenth = 0;
-        float minLenth = 0;
+        float length = 0;
+        float minLength = 0;
 
         GameObject target = foodObjList[0];
 
         foreach (GameObject foodObj in foodObjList)
         {
-            lenth = Vector2.Distance(foodObj.transform.position, mousePosObj.transform.position);
+            length = Vector2.Distance(foodObj.transform.position, mousePosObj.transform.position);
 
-            if (minLenth == 0 || minLenth > lenth)
+            if (minLength == 0 || minLength > length)
             {
-                minLenth = lenth;
+                minLength = length;
                 target = foodObj;
             }
         }
@@ -265,7 +265,7 @@ public class Player : MonoBehaviour
 
         float rot = GetTheta();
 
-        LookAtGoalImmideiately(GetTheta());
+        LookAtGoalImmediately(GetTheta());
 
         // If the pet is more than 15° off the goal it brakes hard instead of pushing, so it turns
         // before advancing.

@@ -59,10 +59,10 @@ public class WaterManager : MonoBehaviour
     */
     private void _updateWaterColor()
     {
-        int waterQuallity = _getWaterQuality();
-        waterText.text = waterQuallity.ToString() + "%";
+        int waterQuality = _getWaterQuality();
+        waterText.text = waterQuality.ToString() + "%";
 
-        float colorValue = (float)waterQuallity / 100.0f;
+        float colorValue = (float)waterQuality / 100.0f;
         // Quality 100 gives white, 0 gives (0.25, 1, 0.25), and 50 gives red and blue of 0.625.
         float r = 0.25f + 0.75f * colorValue;
         float g = 1.0f;
@@ -74,7 +74,7 @@ public class WaterManager : MonoBehaviour
         bg.GetComponent<Renderer>().material.color = col;
 
         // 水質0になったら死亡
-        if (waterQuallity <= 0)
+        if (waterQuality <= 0)
         {
             appManager.state = AppManager.STATE.DIE;
         }
@@ -88,7 +88,7 @@ public class WaterManager : MonoBehaviour
         StartCoroutine("_execChangeWater");
     }
 
-    public void SetWaterCleen()
+    public void SetWaterClean()
     {
         _updateLastWaterChangeDateString();
         _updateWaterColor();
