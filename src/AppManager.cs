@@ -46,7 +46,7 @@ public class AppManager : MonoBehaviour {
 	void Awake() {
 		QualitySettings.vSyncCount = 0;
 		Application.targetFrameRate = 60;
-		isLangJa = (Application.systemLanguage == SystemLanguage.Japanese) ? true : false;
+		isLangJa = Application.systemLanguage == SystemLanguage.Japanese;
 
 		growManager = FindObjectOfType<GrowManager> ();
 		waterManager = FindObjectOfType<WaterManager> ();

@@ -42,7 +42,7 @@ public class ButtonManager : MonoBehaviour {
 		case "reset":
 			// Language is read again here rather than taken from AppManager.isLangJa; both use the
 			// same system-language test, so they agree.
-			bool isLangJa = (Application.systemLanguage == SystemLanguage.Japanese) ? true : false;
+			bool isLangJa = Application.systemLanguage == SystemLanguage.Japanese;
 			DialogManager.Instance.SetLabel (Define.NORMAL_DIALOG_SELECT_TEXT_1, Define.NORMAL_DIALOG_SELECT_TEXT_2, Define.NORMAL_DIALOG_SELECT_TEXT_3);
 			DialogManager.Instance.ShowSelectDialog (isLangJa ? "現在の" + Define.DEFAULT_PLAYER_NAME + "とお別れして新しい" + Define.DEFAULT_PLAYER_NAME + "を育てます。本当によろしいですか？" : 
 				"你确定要抛弃现在的　" + Define.DEFAULT_PLAYER_NAME + "，然后重新养一只吗？　", delegate(bool result) {

@@ -20,8 +20,7 @@ public class FoodManager : MonoBehaviour {
 	private double _getDeathHungrySeconds () {
 		//3d = 259200S
 		//4d = 345600S
-		double ret = 345600.0;
-		return ret;
+		return 345600.0;
 	}
 
 	private float UPDATE_INTERVAL_SEC = 1.0f;
@@ -88,7 +87,7 @@ public class FoodManager : MonoBehaviour {
 	/// </summary>
 	public void PostFood() {
 		Vector2 pos = new Vector2 (UnityEngine.Random.Range (-2.5f, 2.5f), 5.0f);
-		GameObject food = Instantiate (foodPrefab, pos, this.transform.rotation) as GameObject;
+		GameObject food = Instantiate (foodPrefab, pos, this.transform.rotation);
 		food.name = "food";
 		AddCurrentFood (food);
 	}
@@ -228,7 +227,7 @@ public class FoodManager : MonoBehaviour {
 		// Seconds until hunger reaches 50; at 80 this is 30 * 3456 = 103680. Zero or negative
 		// means already at or below 50, and the caller then skips the notice.
 		int num = hungryParam - 50;
-		double ret = (_getDeathHungrySeconds () / 100.0) * (double)num;
+		double ret = (_getDeathHungrySeconds () / 100.0) * num;
 		return ret;
 	}
 
@@ -240,7 +239,7 @@ public class FoodManager : MonoBehaviour {
 		int hungryParam = _getHungryParam ();
 		// Same calculation with 10 as the threshold, used for the near-death notice.
 		int num = hungryParam - 10;
-		double ret = (_getDeathHungrySeconds () / 100.0) * (double)num;
+		double ret = (_getDeathHungrySeconds () / 100.0) * num;
 		return ret;
 	}
 

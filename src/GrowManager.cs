@@ -92,8 +92,7 @@ public class GrowManager : MonoBehaviour
         }
         player.transform.localScale = new Vector3(x, playerScale, playerScale);
 
-        string sizeText_ = _getSizeText(size);
-        sizeText.text = sizeText_;
+        sizeText.text = _getSizeText(size);
 
         // At tank level 0 the scale equals the size, so the button appears after about (5.3 - 0.2)
         // / 0.014 ≈ 364 days.

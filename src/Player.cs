@@ -41,8 +41,7 @@ public class Player : MonoBehaviour
         if (GetPlayerType() == 0)
         {
             SetPlayerType(1);
-            string name = Define.DEFAULT_PLAYER_NAME;
-            SetPlayerName(name);
+            SetPlayerName(Define.DEFAULT_PLAYER_NAME);
             SetPlayerGraphic();
 
             GoForward();

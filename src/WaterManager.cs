@@ -62,7 +62,7 @@ public class WaterManager : MonoBehaviour
         int waterQuality = _getWaterQuality();
         waterText.text = waterQuality.ToString() + "%";
 
-        float colorValue = (float)waterQuality / 100.0f;
+        float colorValue = waterQuality / 100.0f;
         // Quality 100 gives white, 0 gives (0.25, 1, 0.25), and 50 gives red and blue of 0.625.
         float r = 0.25f + 0.75f * colorValue;
         float g = 1.0f;
@@ -169,8 +169,7 @@ public class WaterManager : MonoBehaviour
     */
     private double _getDeathWaterQualitySeconds()
     {
-        double sec = 60 * 60 * 24 * 7;  // ７日
-        return sec;
+        return 60 * 60 * 24 * 7;  // ７日
     }
 
     /**
