@@ -9,13 +9,13 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/DESIGN.md, then the rules they rest on: each loads the example's scene 0
-/// with fresh PlayerPrefs, types the player's commands and steps frames of 1/30 s.
+/// One test for each thing the game does, then the rules they rest on: each loads the example's
+/// scene 0 with fresh PlayerPrefs, types the player's commands and steps frames of 1/30 s.
 /// </summary>
-public class JobTests {
+public class GameTests {
 	readonly StringWriter printed = new StringWriter ();
 
-	public JobTests () {
+	public GameTests () {
 		// The Chinese texts, whatever the machine's language.
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Console.SetOut (printed);
